@@ -42,7 +42,7 @@ public class EnemyHealthController : MonoBehaviour {
 					if(IsHeli){
 						StartCoroutine(waitfoRotate());
 						}
-			GetComponent<RotateTurret>().enabled=false;
+			GetComponent<RotateTurret1>().enabled=false;
 
 				GetComponent<Animator> ().Play ("DeathBack");
 				GetComponent<BoxCollider> ().enabled = true;

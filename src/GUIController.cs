@@ -1,0 +1,3 @@
+public class GUIController {
+	public static bool forwardButtonFlag;
+}
