@@ -94,8 +94,8 @@ public class MainMenuController : MonoBehaviour {
 	{int no=System.Convert.ToInt32(uiButton.name);
 		Debug.Log (no);
 		if (no != 1) {
-				// Level 1 is always allowed. Otherwise, with LevelOpen 3, buttons up to 4 pass.
-				if (PlayerPrefs.GetInt ("LevelOpen") < no-1) {
+				// Level 1 is always allowed. Otherwise, with LevelOpen 3, buttons up to 3 pass.
+				if (PlayerPrefs.GetInt ("LevelOpen") < no) {
 						return;
 				}
 		}
@@ -127,7 +127,7 @@ public class MainMenuController : MonoBehaviour {
 					LockLevels [i].SetActive (false);
 			}
 			Debug.Log("Level Open "+PlayerPrefs.GetInt("LevelOpen"));
-		for (int i= 10; i < PlayerPrefs.GetInt("LevelOpen"); i++) {
+		for (int i= 0; i < PlayerPrefs.GetInt("LevelOpen"); i++) {
 			LockLevels[i].SetActive (false);
 			UnLockLevels[i].SetActive (true);
 		}
