@@ -39,10 +39,10 @@ public static class Host
 		Engine.Loaded = () =>
 		{
 			Console.WriteLine("scene " + Engine.Scene);
-			shown = Engine.Objects.ToDictionary(o => o, Describe);
+			shown = Snapshot();
 		};
 		UnityEngine.SceneManagement.SceneManager.LoadScene("Main");
-		return Run("wait " + FrameLength * 2);
+		return Run("wait " + (FrameLength * 2).ToString(CultureInfo.InvariantCulture));
 	}
 
 	/// <summary>Runs one command and tells what it printed and changed.</summary>
@@ -63,7 +63,7 @@ public static class Host
 		{
 			Console.SetOut(output);
 		}
-		var now = Engine.Objects.ToDictionary(o => o, Describe);
+		var now = Snapshot();
 		foreach (var change in now.Where(o => !shown.TryGetValue(o.Key, out var was) || was != o.Value))
 			printed.WriteLine(change.Key.name + ": " + change.Value);
 		shown = now;
@@ -95,16 +95,14 @@ public static class Host
 			object component = null;
 			if (field == null)
 			{
-				component = Find(owner).GetComponents(typeof(Component)).FirstOrDefault(c => c.GetType().GetField(member) != null)
-					?? throw new ArgumentException(owner + " has no field " + member);
+				component = With(owner, type => type.GetField(member) != null, "field " + member);
 				field = component.GetType().GetField(member);
 			}
 			field.SetValue(component, Convert(value, field.FieldType));
 		}
 		else
 		{
-			var component = Find(owner).GetComponents(typeof(Component)).FirstOrDefault(c => c.GetType().GetMethod(member) != null)
-				?? throw new ArgumentException(owner + " has no method " + member);
+			var component = With(owner, type => type.GetMethod(member) != null, "method " + member);
 			var method = component.GetType().GetMethod(member);
 			method.Invoke(component, method.GetParameters().Select(p => Convert(words[1], p.ParameterType)).ToArray());
 		}
@@ -116,10 +114,17 @@ public static class Host
 		: type.IsEnum ? Enum.Parse(type, value)
 		: System.Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
 
+	/// <summary>The component of that object whose type has the member.</summary>
+	static Component With(string owner, Func<Type, bool> has, string member) =>
+		Find(owner).GetComponents(typeof(Component)).FirstOrDefault(c => has(c.GetType()))
+			?? throw new ArgumentException(owner + " has no " + member);
+
 	/// <summary>The object of that name in the scene, an active one first.</summary>
 	public static GameObject Find(string name) =>
 		Engine.Objects.Where(o => o.name == name).OrderBy(o => !o.activeInHierarchy).FirstOrDefault()
 			?? throw new ArgumentException("no object " + name);
+
+	static Dictionary<GameObject, string> Snapshot() => Engine.Objects.ToDictionary(o => o, Describe);
 
 	static string Describe(GameObject o) => (o.activeSelf ? "on" : "off")
 		+ (o.GetComponent<Text>() is Text label ? " \"" + label.text + "\"" : "")
