@@ -16,7 +16,7 @@ public class EnemyHealthController : MonoBehaviour {
 	public bool IsCar;
 	public GameObject[] fire;
 	public GameObject[] Nos;
-	private GameObject Sparks;
+	public GameObject Sparks;
 	// Use this for initialization
 	void Start () {
 		foreach(GameObject fiobj in fire)

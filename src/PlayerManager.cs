@@ -77,6 +77,8 @@ public class PlayerManager : MonoBehaviour {
     public void RobotTransformation()
     {
         
+            // A change already under way ends on its own; the controls are off until then.
+            if (Target == Transformer) return;
             if (IsCar)
             {
                 // The car's driving scripts are turned off only when leaving car form.
@@ -89,7 +91,7 @@ public class PlayerManager : MonoBehaviour {
             // the player is.
             Transformer.transform.position = Target.transform.position;
             Transformer.transform.rotation = Target.transform.rotation;
-            Transformer.transform.rotation = Quaternion.Euler(new Vector3(-90, Transformer.transform.rotation.y, Transformer.transform.rotation.z));
+            Transformer.transform.rotation = Quaternion.Euler(new Vector3(-90, Transformer.transform.rotation.eulerAngles.y, Transformer.transform.rotation.eulerAngles.z));
             Car.SetActive(false);
             Robot.SetActive(false);
             Transformer.SetActive(true);        
@@ -173,7 +175,7 @@ public class PlayerManager : MonoBehaviour {
         jump.interactable = true;
         Robot.GetComponent<CharacterController>().enabled = true;
         Kick2Col.GetComponent<BoxCollider>().enabled = false; ;
-        Robot.GetComponent<Animator>().applyRootMotion = true;
+        Robot.GetComponent<Animator>().applyRootMotion = false;
         KickCol.GetComponent<BoxCollider>().enabled = false;
         PunchCol.GetComponent<BoxCollider>().enabled = false;
         Kick2Col.GetComponent<BoxCollider>().enabled = false;
@@ -184,7 +186,7 @@ public class PlayerManager : MonoBehaviour {
     {
         Car.transform.position = Target.transform.position;
         Car.transform.rotation = Target.transform.rotation;
-        Car.transform.rotation = Quaternion.Euler(new Vector3(0, Target.transform.rotation.y, Target.transform.rotation.z));
+        Car.transform.rotation = Quaternion.Euler(new Vector3(0, Target.transform.rotation.eulerAngles.y, Target.transform.rotation.eulerAngles.z));
         Robot.SetActive(false);
         Target = Car;
         Map.playerTransform = Target.transform;
@@ -208,7 +210,7 @@ public class PlayerManager : MonoBehaviour {
         Car.SetActive(false);
         Robot.transform.position = Target.transform.position;
         Robot.transform.rotation = Target.transform.rotation;
-        Robot.transform.rotation = Quaternion.Euler(new Vector3(0, Target.transform.rotation.y, 0));
+        Robot.transform.rotation = Quaternion.Euler(new Vector3(0, Target.transform.rotation.eulerAngles.y, 0));
         Robot.SetActive(true);
         Target = Robot;
         Map.playerTransform = Target.transform;

@@ -155,7 +155,9 @@ public class LevelTests : Play
 	{
 		Level(1);
 		var camera = Get<EVP.VehicleCameraController>("Game");
+		Host.Find("Car").transform.rotation = Quaternion.Euler(new Vector3(0, 90, 0));
 		Run("key T");
+		Assert.Equal(90f, Host.Find("Transformer").transform.rotation.eulerAngles.y, 0.01f);
 		Assert.True(On("Transformer"));
 		Assert.False(On("Car"));
 		Assert.False(On("CarControl"));
@@ -169,6 +171,7 @@ public class LevelTests : Play
 		Assert.Equal(10.32f, camera.smoothFollowSettings.distance);
 		Assert.Equal("Robot", Get<MapCanvasController>("Map").playerTransform.name);
 		Assert.Equal("Robot", Get<RadarSystem>("Game").Player.name);
+		Assert.Equal(90f, Host.Find("Robot").transform.rotation.eulerAngles.y, 0.01f);
 		Assert.Contains("Transformer plays Transformation at speed -1 from 3", Run("key T", "wait 2.1"));
 		Run("wait 5");
 		Assert.True(On("Car"));
@@ -178,6 +181,7 @@ public class LevelTests : Play
 		Assert.Equal("Car", Get<MapCanvasController>("Map").playerTransform.name);
 		Assert.Equal("Car", Get<RadarSystem>("Game").Player.name);
 		Assert.True(Get<VehicleControl>("Car").enabled);
+		Assert.Equal(90f, Host.Find("Car").transform.rotation.eulerAngles.y, 0.01f);
 	}
 
 	[Fact] // J12

@@ -57,6 +57,27 @@ namespace UnityEngine
 		public static Quaternion Euler(Vector3 euler) =>
 			AngleAxis(euler.y, new Vector3(0, 1, 0)) * AngleAxis(euler.x, new Vector3(1, 0, 0)) * AngleAxis(euler.z, new Vector3(0, 0, 1));
 
+		/// <summary>The Euler angles (0..360) that Euler turns back into this rotation; at x = ±90 all the turn about the vertical goes to y.</summary>
+		public Vector3 eulerAngles
+		{
+			get
+			{
+				double m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
+				double m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z), m20 = 2 * (x * z - w * y), m00 = 1 - 2 * (y * y + z * z);
+				double ex = Math.Asin(Math.Clamp(-m12, -1, 1)), ey = 0, ez = 0;
+				if (Math.Abs(m12) < 0.9999)
+				{
+					ey = Math.Atan2(m02, m22);
+					ez = Math.Atan2(m10, m11);
+				}
+				else
+					ey = Math.Atan2(-m20, m00);
+				return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
+			}
+		}
+
+		static float Degrees(double radians) => (float)((radians * 180 / Math.PI + 360) % 360);
+
 		static Quaternion AngleAxis(float degrees, Vector3 axis)
 		{
 			double half = degrees * Math.PI / 360;
