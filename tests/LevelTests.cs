@@ -4,7 +4,7 @@ using Xunit;
 
 public class LevelTests : Play
 {
-	[Theory] // J6
+	[Theory]
 	[InlineData(3, "Level 03", "[ 0/2 ]", "02:29")]
 	[InlineData(10, "Level 10", "[ 0/6 ]", "04:59")]
 	public void ALevelStartsAtItsStartPointWithItsEnemiesClockAndLabels(int level, string label, string count, string clock)
@@ -19,7 +19,7 @@ public class LevelTests : Play
 		Assert.Equal(1f, Get<Image>("healthbar").fillAmount);
 	}
 
-	[Fact] // J7
+	[Fact]
 	public void SevenSecondsAfterTheLastKillTheLevelIsWonAndNextBriefs()
 	{
 		Level(3);
@@ -37,7 +37,7 @@ public class LevelTests : Play
 		Assert.Equal(3, GlobalGameHandler.LevelNo);
 	}
 
-	[Fact] // J7, J10
+	[Fact]
 	public void AWinInTheFrameTheClockRunsOutCountsAndEscapeThenDoesNothing()
 	{
 		Level(1);
@@ -48,7 +48,7 @@ public class LevelTests : Play
 		Assert.False(On("PausePanel"));
 	}
 
-	[Fact] // J7
+	[Fact]
 	public void AWinNeverLowersLevelOpen()
 	{
 		PlayerPrefs.SetInt("LevelOpen", 5);
@@ -57,7 +57,7 @@ public class LevelTests : Play
 		Assert.Equal(5, PlayerPrefs.GetInt("LevelOpen"));
 	}
 
-	[Fact] // J7, J1
+	[Fact]
 	public void NextAfterLevelTenGoesToTheMenuWhichKeepsLevelOpenAtTen()
 	{
 		Level(10);
@@ -69,7 +69,7 @@ public class LevelTests : Play
 		Assert.True(On("UnLockLevel10"));
 	}
 
-	[Fact] // J7, J10
+	[Fact]
 	public void PauseFreezesTheCountdownToTheWin()
 	{
 		Level(1);
@@ -79,7 +79,7 @@ public class LevelTests : Play
 		Assert.True(On("SuccessPanal"));
 	}
 
-	[Fact] // J8
+	[Fact]
 	public void TheClockCountsDownAsMinutesAndSecondsAndAtZeroTimesUpShows()
 	{
 		Level(1);
@@ -95,7 +95,7 @@ public class LevelTests : Play
 		Assert.Equal(0f, Time.timeScale);
 	}
 
-	[Fact] // J9, J7
+	[Fact]
 	public void TwoSecondsAfterTheHealthRunsOutGameOverShowsAndRestartBriefsAgain()
 	{
 		Level(1);
@@ -109,7 +109,7 @@ public class LevelTests : Play
 		Assert.Equal(0, GlobalGameHandler.LevelNo);
 	}
 
-	[Fact] // J10
+	[Fact]
 	public void PauseButtonOrEscapePausesAndResumeOrEscapeResumes()
 	{
 		Level(1);
@@ -129,7 +129,7 @@ public class LevelTests : Play
 		Assert.False(On("PausePanel"));
 	}
 
-	[Fact] // J10
+	[Fact]
 	public void SettingsComeSixSecondsAfterControlsPanelsAndBringBackTheControlsShowing()
 	{
 		Level(1);
@@ -150,7 +150,7 @@ public class LevelTests : Play
 		Assert.True(GlobalGameHandler.TiltControl);
 	}
 
-	[Fact] // J11
+	[Fact]
 	public void TTurnsTheCarIntoTheRobotAndBack()
 	{
 		Level(1);
@@ -184,7 +184,7 @@ public class LevelTests : Play
 		Assert.Equal(90f, Host.Find("Car").transform.rotation.eulerAngles.y, 0.01f);
 	}
 
-	[Fact] // J12
+	[Fact]
 	public void AKickLocksTheAttackButtonsForOneAndAHalfSecondsAndAJumpForThree()
 	{
 		Level(1);
@@ -204,7 +204,7 @@ public class LevelTests : Play
 		Assert.False(Get<BoxCollider>("Kick2Col").enabled);
 	}
 
-	[Fact] // J13
+	[Fact]
 	public void ARobotAHelicopterAndACarDieEachCountingOnce()
 	{
 		Level(4);
@@ -236,7 +236,7 @@ public class LevelTests : Play
 		Assert.Equal("[ 3/3 ]", Label("EnemyCount"));
 	}
 
-	[Fact] // J14
+	[Fact]
 	public void ATurretTurnsTowardThePlayerAndFiresEveryShootDuration()
 	{
 		Level(1);
@@ -252,7 +252,7 @@ public class LevelTests : Play
 		Assert.Equal(2, Bullets);
 	}
 
-	[Fact] // J14
+	[Fact]
 	public void ATurretHoldsFireBeyondDistanceAndWhilePaused()
 	{
 		Level(1);

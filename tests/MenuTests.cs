@@ -3,7 +3,7 @@ using Xunit;
 
 public class MenuTests : Play
 {
-	[Fact] // J1
+	[Fact]
 	public void TheMenuOpensWithTheFirstLevelUnlockedAndTheBanner()
 	{
 		Assert.Equal(1, PlayerPrefs.GetInt("LevelOpen"));
@@ -15,7 +15,7 @@ public class MenuTests : Play
 		Assert.DoesNotContain("ad shown", Opening);
 	}
 
-	[Fact] // J1, J2, J7
+	[Fact]
 	public void BackFromAWonLevelTheInterstitialShowsAndTheNextLevelIsOpen()
 	{
 		Level(1);
@@ -30,7 +30,7 @@ public class MenuTests : Play
 		Assert.Equal(1, GlobalGameHandler.LevelNo);
 	}
 
-	[Fact] // J2
+	[Fact]
 	public void PlayOpensTheListWhereOnlyAnOpenLevelLoadsItsBriefing()
 	{
 		Run("MainMenu.OnPlayButtonPress");
@@ -43,7 +43,7 @@ public class MenuTests : Play
 		Assert.Equal(0, GlobalGameHandler.LevelNo);
 	}
 
-	[Fact] // J3
+	[Fact]
 	public void EscapeAndBackStepBackAndExitYesQuits()
 	{
 		Run("key Escape");
@@ -61,14 +61,14 @@ public class MenuTests : Play
 		Assert.True(Engine.Quit);
 	}
 
-	[Fact] // J4
+	[Fact]
 	public void FeedbackAndMoreAppsOpenTheirStorePages()
 	{
 		Assert.Contains("open https://play.google.com/store/apps/details?id=", Run("MainMenu.OnFeedbackButtonPress"));
 		Assert.Contains("open https://play.google.com/store/apps/developer?id=", Run("MainMenu.OnMoreAppsButtonPress"));
 	}
 
-	[Fact] // J5
+	[Fact]
 	public void TheBriefingTypesALetterATenthWithATickAndOkLoadsTheLevel()
 	{
 		Run("MainMenu.OnPlayButtonPress", "MainMenu.LevelSelectButtonPress 1", "wait 0.02");
@@ -81,7 +81,7 @@ public class MenuTests : Play
 		Assert.Equal(GlobalGameHandler.GameState.GameStart, GlobalGameHandler.gameState);
 	}
 
-	[Fact] // J5
+	[Fact]
 	public void BackFromTheBriefingLoadsTheMenu()
 	{
 		Run("MainMenu.OnPlayButtonPress", "MainMenu.LevelSelectButtonPress 1", "wait 1", "Briefing.Back");
