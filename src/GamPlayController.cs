@@ -284,19 +284,19 @@ public class GamPlayController : MonoBehaviour {
 		int minutes = (int)sec / 60;
 		int seconds = (int)sec-(minutes*60);
 		int miliseconds = (int)((sec - (int)sec)*100);
-		string secondsString = miliseconds.ToString();
+		string miliString = miliseconds.ToString();
 		if (miliseconds < 10) {
-			secondsString = "0"+miliseconds.ToString();
+			miliString = "0"+miliseconds.ToString();
 		}
-		string miliString = seconds.ToString();
+		string secondsString = seconds.ToString();
 		if (seconds < 10) {
-			miliString = "0"+seconds.ToString();
+			secondsString = "0"+seconds.ToString();
 		}
 		string minutesString = minutes.ToString();
 		if (minutes < 10) {
 			minutesString = "0"+minutes.ToString();
 		}
-		timerString = minutesString+":"+miliString;
+		timerString = minutesString+":"+secondsString;
 
 		timeUILabel.text = timerString;
 		
