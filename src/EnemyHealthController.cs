@@ -126,7 +126,7 @@ public class EnemyHealthController : MonoBehaviour {
 		 Debug.Log("Kick Enemy Health"+ hit.collider.tag);
 		if(hit.collider.transform.tag=="PlayerKick" && transform.tag=="Dead")
 		{
-		GameObject obj = Instantiate(Sparks,hit.point,Quaternion.identity) as GameObject;
+		Instantiate(Sparks,hit.point,Quaternion.identity);
 		}
 	}
 }

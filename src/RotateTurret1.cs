@@ -15,7 +15,7 @@ public class RotateTurret1 : MonoBehaviour {
 	} 
 	void BulletInstaniate(){
 		foreach (var b in BulletPos) {
-			GameObject bulletHandler = (GameObject)Instantiate (EnemyBulletDefault, b.transform.position, b.transform.rotation);
+			Instantiate (EnemyBulletDefault, b.transform.position, b.transform.rotation);
 		}
 	}
 	void EnemyShoot ()
