@@ -40,7 +40,7 @@ public class EnemyHealthController : MonoBehaviour {
 				if(!IsCar){
 			transform.tag="Dead";
 					if(IsHeli){
-						StartCoroutine(waitfoRotate());
+						StartCoroutine(waitforFire());
 						}
 			GetComponent<RotateTurret1>().enabled=false;
 
@@ -71,7 +71,7 @@ public class EnemyHealthController : MonoBehaviour {
 	/// Needs at least three fire entries: fire[2] lights 5 s after death, and fire[0] and fire[1]
 	/// go out 8 s later.
 	/// </summary>
-	IEnumerator waitfoRotate()
+	IEnumerator waitforFire()
 	{
 		yield return new WaitForSeconds(5f);
 		fire[2].SetActive(true);
@@ -81,9 +81,9 @@ public class EnemyHealthController : MonoBehaviour {
 	}
 	public void OnFire()
 	{if(IsCar){
-			foreach(GameObject objNos in fire)
+			foreach(GameObject fiobj in fire)
 			{
-				objNos.SetActive(true);
+				fiobj.SetActive(true);
 			}
 		
 			transform.tag="Dead";

@@ -138,7 +138,7 @@ public class PlayerManager : MonoBehaviour {
             Kick2Col.GetComponent<BoxCollider>().enabled = true;
             Robot.GetComponent<Animator>().applyRootMotion = true;
             Robot.GetComponent<Animator>().Play("Jump");
-            StartCoroutine(waitforKick1());
+            StartCoroutine(waitforJump());
         }
         // All three buttons stay off until the matching coroutine turns them back on. This stops
         // attacks from overlapping: a kick or punch locks them for 1.5 s, a jump for 3 s.
@@ -164,7 +164,7 @@ public class PlayerManager : MonoBehaviour {
     /// <summary>
     /// IsJump is true only from 0.5 s to 3 s after the jump starts.
     /// </summary>
-    private IEnumerator waitforKick1()
+    private IEnumerator waitforJump()
     {
         yield return new WaitForSeconds(0.5f);
         IsJump = true;
@@ -174,7 +174,7 @@ public class PlayerManager : MonoBehaviour {
         Punch.interactable = true;
         jump.interactable = true;
         Robot.GetComponent<CharacterController>().enabled = true;
-        Kick2Col.GetComponent<BoxCollider>().enabled = false; ;
+        Kick2Col.GetComponent<BoxCollider>().enabled = false;
         Robot.GetComponent<Animator>().applyRootMotion = false;
         KickCol.GetComponent<BoxCollider>().enabled = false;
         PunchCol.GetComponent<BoxCollider>().enabled = false;
